@@ -568,6 +568,8 @@ namespace system.form
         private bool _update()
         {
             base.Update();
+            this.frame_ = (this.frame_ + 1) % Int32.MaxValue;
+            this.loopCounter_ = (this.loopCounter_ + 1) % Int32.MaxValue;
             // While the thread is alive, only the forms are redrawn and nothing else happens.
             if (this.th_ != null)
             {
