@@ -64,6 +64,7 @@ public class FriendFormTests
 			game.Forms.Pop(list);
 			Open(game, FriendForm.TYPE_FRIEND_LIST, null);
 			Assert.Equal("FriendForm:2", game.Top());
+			game.RunUntil(() => game.Shows("Hanako"));
 		}
 	}
 
@@ -204,6 +205,7 @@ public class FriendFormTests
 		using (Game game = new Game(null, Game.SAVE.Replace("frisave|0|", "frisave|2|")))
 		{
 			FriendForm list = Open(game, FriendForm.TYPE_FRIEND_LIST, null);
+			game.RunUntil(() => !game.Shows("通信中…"));
 			list.SetTouchValue(0x20006, 6);
 			Assert.Equal(5, list.GetTouchValue(0x20000, 0));
 			Assert.Equal(1, list.GetTouchValue(0x3e80000, 0));
