@@ -11,6 +11,7 @@ using kairo.unity.ui;
 using kairo.unity.util;
 using global::form;
 using system.form;
+using system.friend;
 using system.friend.ui;
 
 namespace main
@@ -297,16 +298,7 @@ namespace main
 			// The humans are read last, so that each finds the friend it holds by its ID.
 			foreach (string[] p in humans)
 			{
-				Friend friend = null;
-				for (int n = 0; (n < friendData.friends_.Size()) && (p[6].Length > 0); n++)
-				{
-					if (friendData.friends_.ElementAt(n).friendId_.Get() == p[6])
-					{
-						friend = friendData.friends_.ElementAt(n);
-						break;
-					}
-				}
-				humans_.AddElement(new Human(int.Parse(p[1]), int.Parse(p[2]), int.Parse(p[3]), int.Parse(p[4]), p[5], friend));
+				humans_.AddElement(new Human(int.Parse(p[1]), int.Parse(p[2]), int.Parse(p[3]), int.Parse(p[4]), p[5], MyFriend.GetInstance().GetFriend(p[6])));
 			}
 		}
 
