@@ -147,6 +147,7 @@ public class FriendDataTests
 	{
 		using (Game game = new Game(Game.PLAYERS, Game.SAVE))
 		{
+			Friend hanako = game.Friends.GetFriend("200300400");
 			Vector<Friend> list = game.Friends.CgiGetSurechigai();
 			Assert.Contains("GET friend110/get_surechigai.php pid=1 userid=me ver=111", game.Requests());
 			Friend stranger = list.FirstElement();
@@ -154,6 +155,10 @@ public class FriendDataTests
 			Assert.Equal(1765300000, stranger.be_battle_date_.Get());
 			Assert.Equal(6, stranger.get_be_battle_date_.Get());
 			Assert.Equal(10, stranger.minute_.Get());
+			Assert.Same(hanako, list.ElementAt(1));
+			Assert.Equal(1765400000, hanako.be_join_date_.Get());
+			Assert.Equal(8, hanako.get_be_battle_date_.Get());
+			Assert.Equal(2, hanako.flag_.Get());
 		}
 	}
 
@@ -241,6 +246,7 @@ public class FriendDataTests
 	{
 		using (Game game = new Game(Game.PLAYERS, Game.SAVE))
 		{
+			Friend jiro = game.Friends.friends_.ElementAt(1);
 			game.Open(new FriendForm(FriendForm.TYPE_RESIST_MY_GAMEDATA));
 			game.RunUntil(() => game.Forms.GetFormsNum() == 0);
 			Assert.Equal(new string[] {
@@ -253,6 +259,7 @@ public class FriendDataTests
 				"GET friend110/get_friend_data_list.php data=200300400,300400500,888888888" }, game.Requests()[1..]);
 			Vector<Friend> friends = game.Friends.friends_;
 			Assert.Equal("200300400,300400500,888888888,500600700", Ids(friends));
+			Assert.Same(jiro, friends.ElementAt(1));
 			Assert.Equal(0, friends.ElementAt(0).flag_.Get() | friends.ElementAt(1).flag_.Get());
 			Assert.True(friends.ElementAt(2).ban_);
 			Assert.Contains("friend|888888888|Ghost|2|5|1|0||0|0|-1|-1|65|0|1", File.ReadAllText(Path.Combine(game.data_, "save.txt")));
@@ -264,10 +271,13 @@ public class FriendDataTests
 	{
 		using (Game game = new Game(Game.PLAYERS, Game.SAVE))
 		{
+			Friend hanako = game.Friends.GetFriend("200300400");
 			AppData.GetInstance().humans_.ElementAt(1).friend_ = new Friend("200300400", "Copy", 1, 8, 2, 3, "7", 0, 0, -1, -1, 200);
 			game.Open(new FriendForm(FriendForm.TYPE_RESIST_MY_GAMEDATA));
 			game.RunUntil(() => game.Forms.GetFormsNum() == 0);
-			Assert.Equal("300400500,888888888,500600700", Ids(game.Friends.friends_));
+			// Pruned, then met again: the passing-by list brings Hanako back as a new friend.
+			Assert.Equal("300400500,888888888,500600700,200300400", Ids(game.Friends.friends_));
+			Assert.NotSame(hanako, game.Friends.friends_.ElementAt(3));
 		}
 	}
 

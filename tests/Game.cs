@@ -19,8 +19,8 @@ using Xunit;
 /// </summary>
 public sealed class Game : IDisposable
 {
-	// The player (registered as 123456789), two friends, a request from Saburo, a stranger met.
-	public const string PLAYERS = "P|123456789|me|Taro|125|3|12|5|4&9\nP|200300400|u2|Hanako|200|1|8|2|7\nP|300400500|u3|Jiro|65|2|5|1|\nP|400500600|u4|Saburo|30|4|3|3|2&2\nP|500600700|u5|Stranger|10|5|1|1|\nF|123456789|200300400|3\nF|123456789|300400500|3\nF|123456789|400500600|2\nS|123456789|500600700|1765200000|1765300000|5|6\n";
+	// The player (registered as 123456789), two friends, a request from Saburo; met Stranger and Hanako.
+	public const string PLAYERS = "P|123456789|me|Taro|125|3|12|5|4&9\nP|200300400|u2|Hanako|200|1|8|2|7\nP|300400500|u3|Jiro|65|2|5|1|\nP|400500600|u4|Saburo|30|4|3|3|2&2\nP|500600700|u5|Stranger|10|5|1|1|\nF|123456789|200300400|3\nF|123456789|300400500|3\nF|123456789|400500600|2\nS|123456789|500600700|1765200000|1765300000|5|6\nS|123456789|200300400|1765400000|1765500000|7|8\n";
 
 	// A leader, two humans holding friends, one holding a friend the server doesn't know; Hanako
 	// joined (flag bit 1), Jiro left (bit 2) and is held twice; Gone is held by no human.
