@@ -1,7 +1,7 @@
 // The host's part: it plays the engine's role and nothing more. It starts the game (GameView),
 // opens the screen asked for as the game's menus would, runs one frame per tick and hands on the
 // taps, and prints what is on the screen: when the forms change, once the frames settle, and
-// again after each tap.
+// again after each tap. At the end it saves the game, as the engine does when the app closes.
 //   friend <type> [tap <x> <y>]...
 //   tapjoy <ticket|offerwall|movie> [tap <x> <y>]...
 using System;
@@ -10,6 +10,7 @@ using System.Threading;
 using form;
 using java.util;
 using kairo.unity.form;
+using kairo.unity.util;
 using surface;
 using system.form;
 using system.friend;
@@ -43,6 +44,10 @@ public static class Program
 					return 1;
 				}
 			}
+			else if (type == 14)
+			{
+				MyFriend.GetInstance().RefreshFriendList();
+			}
 			FormManager.GetInstance().Push(form);
 		}
 		else if (args[1] == "ticket")
@@ -67,6 +72,7 @@ public static class Program
 			printed_ = null;
 			RunUntilSettled(view);
 		}
+		KairoService.GetInstance().SaveAll();
 		return 0;
 	}
 
