@@ -145,7 +145,7 @@ public class FriendDataTests
 	[Fact]
 	public void SurechigaiOverwritesDates()
 	{
-		using (Game game = new Game(Game.PLAYERS, Game.SAVE))
+		using (Game game = new Game(Game.PLAYERS.Replace("Stranger|10|", "Stranger|3000000000|"), Game.SAVE))
 		{
 			Friend hanako = game.Friends.GetFriend("200300400");
 			Vector<Friend> list = game.Friends.CgiGetSurechigai();
@@ -154,7 +154,7 @@ public class FriendDataTests
 			Assert.Equal("Stranger", stranger.name_.Get());
 			Assert.Equal(1765300000, stranger.be_battle_date_.Get());
 			Assert.Equal(6, stranger.get_be_battle_date_.Get());
-			Assert.Equal(10, stranger.minute_.Get());
+			Assert.Equal(3000000000L, stranger.minute_.Get());
 			Assert.Same(hanako, list.ElementAt(1));
 			Assert.Equal(1765400000, hanako.be_join_date_.Get());
 			Assert.Equal(8, hanako.get_be_battle_date_.Get());

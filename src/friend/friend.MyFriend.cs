@@ -224,7 +224,7 @@ namespace system.friend
 				{
                     // This response has 12 fields per record, including the join/battle dates;
                     // these overwrite the locally kept values instead of preserving them.
-                    friend = new system.friend.ui.Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], JLong.ParseLong(param[7]), JLong.ParseLong(param[8]), JInteger.ParseInt(param[9]), JInteger.ParseInt(param[10]), JInteger.ParseInt(param[11]));
+                    friend = new system.friend.ui.Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], JLong.ParseLong(param[7]), JLong.ParseLong(param[8]), JInteger.ParseInt(param[9]), JInteger.ParseInt(param[10]), JLong.ParseLong(param[11]));
 				}
 				else
 				{

@@ -114,6 +114,21 @@ namespace kairo.unity.util
 		}
 	}
 
+	public class SecureLong
+	{
+		private readonly long value_;
+
+		public SecureLong(long value)
+		{
+			value_ = value;
+		}
+
+		public long Get()
+		{
+			return value_;
+		}
+	}
+
 	public class SecureString
 	{
 		private readonly string value_;

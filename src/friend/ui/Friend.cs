@@ -23,7 +23,7 @@ namespace system.friend.ui
 		public SecureInt be_battle_date_;
 		public SecureInt get_be_join_date_;
 		public SecureInt get_be_battle_date_;
-		public SecureInt minute_;
+		public SecureLong minute_;
 
 		/// <summary>
 		/// Bits 1 and 2: joined or left this player's party since the last sync.
@@ -55,7 +55,7 @@ namespace system.friend.ui
 			be_battle_date_ = new SecureInt((int)beBattleDate);
 			get_be_join_date_ = new SecureInt(getBeJoinDate);
 			get_be_battle_date_ = new SecureInt(getBeBattleDate);
-			minute_ = new SecureInt((int)minute);
+			minute_ = new SecureLong(minute);
 			flag_ = new SecureInt(flag);
 		}
 
