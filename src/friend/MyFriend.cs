@@ -1,4 +1,6 @@
+using game;
 using java.lang;
+using java.util;
 using kairo.common.cfg;
 using kairo.unity.system;
 using kairo.unity.util;
@@ -7,7 +9,7 @@ using system.friend.ui;
 namespace system.friend
 {
 
-	public class MyFriend : system.friend.ui.FriendData
+	public class MyFriend : FriendData
 	{
 		internal MyFriend() : base()
 		{
@@ -43,24 +45,24 @@ namespace system.friend
 		/// Lazily creates the single MyFriend so the constructor's limits and invitation texts
 		/// replace the base defaults.
 		/// </summary>
-		public static new system.friend.MyFriend GetInstance()
+		public static new MyFriend GetInstance()
 		{
 			// The cast is valid only while nothing else assigns instance_ first; a base-class
 			// instance created elsewhere would make it throw.
 			if (instance_ == null)
 			{
-				instance_ = new system.friend.MyFriend();
+				instance_ = new MyFriend();
 			}
-			return (system.friend.MyFriend)instance_;
+			return (MyFriend)instance_;
 		}
 
-		public new system.friend.ui.Friend GetFriend(string friendid)
+		public new Friend GetFriend(string friendid)
 		{
 			// Linear search with exact ordinal comparison; returns null when the ID is not held
 			// locally.
 			for (int n = 0; n < friends_.Size(); n++)
 			{
-				system.friend.ui.Friend friend = friends_.ElementAt(n);
+				Friend friend = friends_.ElementAt(n);
 				if (friend.friendId_.Get().CompareTo(friendid) == 0)
 				{
 					return friend;
@@ -69,9 +71,9 @@ namespace system.friend
 			return null;
 		}
 
-		public new java.util.Vector<system.friend.ui.Friend> CgiRandomFriendList(int num, bool force)
+		public new Vector<Friend> CgiRandomFriendList(int num, bool force)
 		{
-			java.util.Vector<system.friend.ui.Friend> list = new java.util.Vector<system.friend.ui.Friend>();
+			Vector<Friend> list = new Vector<Friend>();
 			// Returns an empty list without contacting the server when CheckRegistFriend fails.
 			if (!CheckRegistFriend())
 			{
@@ -100,42 +102,42 @@ namespace system.friend
 				string[] param = StringUtil.Split(data[n], "|");
 				// A friend already held locally is updated in place, keeping its join/battle dates
 				// and flag, so those values survive a refresh.
-				system.friend.ui.Friend friend = GetFriend(param[0]);
+				Friend friend = GetFriend(param[0]);
 				if (friend == null)
 				{
 					// New entries start with zero dates and -1 for the two "get" values.
-					friend = new system.friend.ui.Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], 0, 0, -1, -1, JLong.ParseLong(param[7]));
+					friend = new Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], 0, 0, -1, -1, JLong.ParseLong(param[7]));
 				}
 				else
 				{
-					friend.Set(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], (long)friend.be_join_date_.Get(), (long)friend.be_battle_date_.Get(), (int)friend.get_be_join_date_.Get(), (int)friend.get_be_battle_date_.Get(), JLong.ParseLong(param[7]), (int)friend.flag_.Get());
+					friend.Set(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], friend.be_join_date_.Get(), friend.be_battle_date_.Get(), friend.get_be_join_date_.Get(), friend.get_be_battle_date_.Get(), JLong.ParseLong(param[7]), friend.flag_.Get());
 				}
 				list.AddElement(friend);
 			}
 			return list;
 		}
 
-		public new java.util.Vector<system.friend.ui.Friend> CgiGetFriendDataList(java.util.Vector<string> friendIds, bool check)
+		public new Vector<Friend> CgiGetFriendDataList(Vector<string> friendIds, bool check)
 		{
-			java.util.Vector<system.friend.ui.Friend> list = new java.util.Vector<system.friend.ui.Friend>();
+			Vector<Friend> list = new Vector<Friend>();
 			// An empty ID list returns immediately and sends no request.
 			if (friendIds.Size() == 0)
 			{
 				return list;
 			}
-			string f0 = string.Empty;
+			string ids = string.Empty;
 			// IDs are joined with commas and no trailing separator, e.g. "a,b,c".
 			for (int n = 0; n < friendIds.Size(); n++)
 			{
 				string friendId = friendIds.ElementAt(n);
 				if (n != 0)
 				{
-					f0 += ",";
+					ids += ",";
 				}
-				f0 += friendId;
+				ids += friendId;
 			}
-			string f1 = KairoBase.MakeQuery("data", f0);
-			byte[] result = KairoBase.Connect("friend110/get_friend_data_list.php" + f1);
+			string query_data = KairoBase.MakeQuery("data", ids);
+			byte[] result = KairoBase.Connect("friend110/get_friend_data_list.php" + query_data);
 			if (result.Length == 0)
 			{
 				return list;
@@ -145,14 +147,14 @@ namespace system.friend
 			for (int n = 0; n < data.Length; n++)
 			{
 				string[] param = StringUtil.Split(data[n], "|");
-				system.friend.ui.Friend friend = GetFriend(param[0]);
+				Friend friend = GetFriend(param[0]);
 				if (friend == null)
 				{
-					friend = new system.friend.ui.Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], 0, 0, -1, -1, JLong.ParseLong(param[7]));
+					friend = new Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], 0, 0, -1, -1, JLong.ParseLong(param[7]));
 				}
 				else
 				{
-					friend.Set(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], (long)friend.be_join_date_.Get(), (long)friend.be_battle_date_.Get(), (int)friend.get_be_join_date_.Get(), (int)friend.get_be_battle_date_.Get(), JLong.ParseLong(param[7]), (int)friend.flag_.Get());
+					friend.Set(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], friend.be_join_date_.Get(), friend.be_battle_date_.Get(), friend.get_be_join_date_.Get(), friend.get_be_battle_date_.Get(), JLong.ParseLong(param[7]), friend.flag_.Get());
 				}
 				list.AddElement(friend);
 			}
@@ -165,7 +167,7 @@ namespace system.friend
 				{
 					string friendId = friendIds.ElementAt(n);
 					// IDs not held locally are skipped, so only known friends can be marked.
-					system.friend.ui.Friend friend = GetFriend(friendId);
+					Friend friend = GetFriend(friendId);
 					if (friend == null)
 					{
 						continue;
@@ -199,9 +201,9 @@ namespace system.friend
 		/// <summary>
 		/// すれ違いリストを取得する
 		/// </summary>
-		public new java.util.Vector<system.friend.ui.Friend> CgiGetSurechigai()
+		public new Vector<Friend> CgiGetSurechigai()
 		{
-			java.util.Vector<system.friend.ui.Friend> list = new java.util.Vector<system.friend.ui.Friend>();
+			Vector<Friend> list = new Vector<Friend>();
 			if (!CheckRegistFriend())
 			{
 				return list;
@@ -219,16 +221,16 @@ namespace system.friend
 			for (int n = 0; n < data.Length; n++)
 			{
 				string[] param = StringUtil.Split(data[n], "|");
-				system.friend.ui.Friend friend = GetFriend(param[0]);
+				Friend friend = GetFriend(param[0]);
 				if (friend == null)
 				{
-                    // This response has 12 fields per record, including the join/battle dates;
-                    // these overwrite the locally kept values instead of preserving them.
-                    friend = new system.friend.ui.Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], JLong.ParseLong(param[7]), JLong.ParseLong(param[8]), JInteger.ParseInt(param[9]), JInteger.ParseInt(param[10]), JLong.ParseLong(param[11]));
+					// This response has 12 fields per record, including the join/battle dates;
+					// these overwrite the locally kept values instead of preserving them.
+					friend = new Friend(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], JLong.ParseLong(param[7]), JLong.ParseLong(param[8]), JInteger.ParseInt(param[9]), JInteger.ParseInt(param[10]), JLong.ParseLong(param[11]));
 				}
 				else
 				{
-					friend.Set(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], JLong.ParseLong(param[7]), JLong.ParseLong(param[8]), JInteger.ParseInt(param[9]), JInteger.ParseInt(param[10]), JLong.ParseLong(param[11]), (int)friend.flag_.Get());
+					friend.Set(param[0], param[1], JInteger.ParseInt(param[2]), JInteger.ParseInt(param[3]), JInteger.ParseInt(param[4]), JInteger.ParseInt(param[5]), param[6], JLong.ParseLong(param[7]), JLong.ParseLong(param[8]), JInteger.ParseInt(param[9]), JInteger.ParseInt(param[10]), JLong.ParseLong(param[11]), friend.flag_.Get());
 				}
 				list.AddElement(friend);
 			}
@@ -238,7 +240,7 @@ namespace system.friend
 		/// <summary>
 		/// すれ違いの情報を設定する
 		/// </summary>
-		public new void CgiSetSurechigai(java.util.Vector<system.friend.ui.Friend> list, bool join)
+		public new void CgiSetSurechigai(Vector<Friend> list, bool join)
 		{
 			try
 			{
@@ -250,7 +252,7 @@ namespace system.friend
 				string param = string.Empty;
 				for (int n = 0; n < list.Size(); n++)
 				{
-					system.friend.ui.Friend friend = list.ElementAt(n);
+					Friend friend = list.ElementAt(n);
 					param += friend.friendId_.Get();
 					if (n != list.Size() - 1)
 					{
@@ -289,7 +291,7 @@ namespace system.friend
 						continue;
 					}
 					//通常購入のみ
-					if ((int)appdat.stageItemData_[n].purchaseType_ != 1)
+					if (appdat.stageItemData_[n].purchaseType_ != 1)
 					{
 						continue;
 					}
@@ -310,14 +312,14 @@ namespace system.friend
 					int num = 0;
 					for (i = 0; i < appdat.syugyouList_.Size(); i++)
 					{
-						game.Syugyou syugyou = appdat.syugyouList_.ElementAt(i);
+						Syugyou syugyou = appdat.syugyouList_.ElementAt(i);
 						if (!syugyou.enable_)
 						{
 							continue;
 						}
 						// OPEN_COST is indexed by list position, so it must have at least as many
 						// entries as syugyouList_.
-						if (game.Syugyou.OPEN_COST[i] <= 0)
+						if (Syugyou.OPEN_COST[i] <= 0)
 						{
 							continue;
 						}
@@ -393,7 +395,7 @@ namespace system.friend
 					}
 				}
 				{
-					if (main.AppData.CheckInstallAppli("net.welmelia.android.kairoclub"))
+					if (AppData.CheckInstallAppli("net.welmelia.android.kairoclub"))
 					{
 						if (StringEx.Length(param) > 0)
 						{
@@ -448,10 +450,10 @@ namespace system.friend
 		{
 			try
 			{
-				string query_sync1 = KairoBase.MakeQuery("login_date", loginDateTime);
-				string query_sync2 = KairoBase.MakeQuery("last_save_date", lastSaveDateTime);
+				string query_login = KairoBase.MakeQuery("login_date", loginDateTime);
+				string query_last_save = KairoBase.MakeQuery("last_save_date", lastSaveDateTime);
 				// Both date strings are passed as given; they are not checked or formatted here.
-				KairoBase.Connect("friend110/login_date_log.php" + query_sync1 + query_sync2);
+				KairoBase.Connect("friend110/login_date_log.php" + query_login + query_last_save);
 			}
 			catch (System.Exception e)
 			{
