@@ -1,22 +1,25 @@
+using form;
 using game.shop;
 using kairo.unity.form;
 using kairo.unity.io;
 using kairo.unity.native;
 using kairo.unity.ui;
 using kairo.unity.util;
+using main;
+using surface;
 using system.tapjoy;
 using system.tapjoy.ui;
 
 namespace system.form
 {
-	public class TapjoyForm : global::form.MyFormBase
+	public class TapjoyForm : MyFormBase
 	{
 		public new const int FORMID_TAPJOY = 907;
 		public const int TYPE_GET_TAP_JOY = 0;
 		public const int TYPE_OFFERWALL = 1;
 		public const int TYPE_SHOWMOVIE = 2;
 		public int type_;
-		private system.tapjoy.MyTapjoy tapjoy_;
+		private MyTapjoy tapjoy_;
 		private int balance_;
 		internal static ResourceManager resBilling_;
 		private const int MAKET_ITEM_GET_END_FRAME = 25;
@@ -61,10 +64,10 @@ namespace system.form
 		public override bool Init()
 		{
 			base.Init();
-			tapjoy_ = system.tapjoy.MyTapjoy.GetInstance();
+			tapjoy_ = MyTapjoy.GetInstance();
 			// Ticket mode with no balance pops at once; only when there are tickets is billing.dat
 			// loaded.
-			if (type_ == 0)
+			if (type_ == TYPE_GET_TAP_JOY)
 			{
 				balance_ = tapjoy_.GetBalance();
 				if (balance_ <= 0)
@@ -72,7 +75,7 @@ namespace system.form
 					return base.Pop();
 				}
 				resBilling_ = new ResourceManager(null, null, null, null, null, null, null).SetRecordNameBits(0);
-				resBilling_.Load(kairo.unity.io.Storage.Read(3, false, "billing.dat"), 3);
+				resBilling_.Load(Storage.Read(3, false, "billing.dat"), 3);
 			}
 			else
 			{
@@ -88,9 +91,9 @@ namespace system.form
 					}
 				}
 			}
-					// Returns true even after Pop in the zero-balance path, so the caller sees
-					// initialization as successful.
-					return true;
+			// Returns true even after Pop in the zero-balance path, so the caller sees
+			// initialization as successful.
+			return true;
 		}
 
 		public override void Draw(Graphics g)
@@ -100,24 +103,24 @@ namespace system.form
 			g.SetOrigin((view_.GetGameWidth() - 240) / 2, (view_.GetGameHeight() - 240) / 2 + 13);
 			try
 			{
-				if (type_ == 0)
+				if (type_ == TYPE_GET_TAP_JOY)
 				{
 					int h = 140;
 					int hH = 36;
 					g.SetRenderMode(1, 192, 63);
-                    int[] head = main.AppData.FillRect3(g, -3, (240 - h) / 2, view_.GetGameWidth() + 6, h, Graphics.GetColorOfRGB(115, 165, 195), main.AppData.COLOR_WHITE, Graphics.GetColorOfRGB(230, 100, 171));
+					int[] head = AppData.FillRect3(g, -3, (240 - h) / 2, view_.GetGameWidth() + 6, h, Graphics.GetColorOfRGB(115, 165, 195), AppData.COLOR_WHITE, Graphics.GetColorOfRGB(230, 100, 171));
 					g.SetRenderMode(0, 0xFF, 0);
-					int[] disp = main.AppData.FillRect(g, 0, head[1] + 96, view_.GetGameWidth(), hH, main.AppData.COLOR_WHITE);
+					int[] disp = AppData.FillRect(g, 0, head[1] + 96, view_.GetGameWidth(), hH, AppData.COLOR_WHITE);
 					int bannerH = 59;
 					int bannerW = 160;
-					int[] bannerRect = main.AppData.DrawRect(g, head[0] + (head[2] - bannerW) / 2, head[1] + 30, bannerW - 1, bannerH - 1, Graphics.GetColorOfRGB(0xFF, 209, 25));
+					int[] bannerRect = AppData.DrawRect(g, head[0] + (head[2] - bannerW) / 2, head[1] + 30, bannerW - 1, bannerH - 1, Graphics.GetColorOfRGB(0xFF, 209, 25));
 					g.ClipRect(bannerRect[0] + 1, bannerRect[1] + 1, bannerRect[2] - 1, bannerRect[3] - 1, true);
 					apdat_.resBG_.seb[8].DrawFrame(g, head[0] + (head[2] - 240) / 2 + 10, head[1] - 33, apdat_.resBG_.img, 0, -1);
 					g.PopClip();
 					apdat_.DrawSebScale2(g, head[0] + head[2] / 2 - 48, head[1] + 84, apdat_.resCom_.seb[65], 0, 100, null, null);
 					apdat_.DrawSebScale2(g, head[0] + head[2] / 2 + 48, head[1] + 84, apdat_.resCom_.seb[65], 1, 100, null, null);
-					apdat_.DrawNumTicketImage(g, 20, string.Empty, balance_, string.Empty, head[0] + head[2] / 2, head[1] + MAKET_ITEM_GET_END_FRAME2, 0, 2);
-					g.SetColor(main.AppData.COLOR_WHITE);
+					apdat_.DrawNumTicketImage(g, 20, string.Empty, balance_, string.Empty, head[0] + head[2] / 2, head[1] + 50, 0, 2);
+					g.SetColor(AppData.COLOR_WHITE);
 					g.PushFont(10);
 					g.DrawString("报告", head[0] + head[2] / 2, head[1] + 18, 2);
 					g.PopFont();
@@ -139,13 +142,12 @@ namespace system.form
 						int b_frame = frame_ - 10;
 						if (b_frame < apdat_.resCom_.seb[59].GetMaxFrame())
 						{
-							apdat_.resCom_.seb[59].DrawFrame(g, head[0] + head[2] / 2, head[1] + MAKET_ITEM_GET_END_FRAME2 + 5, apdat_.resCom_.img, b_frame, -1);
+							apdat_.resCom_.seb[59].DrawFrame(g, head[0] + head[2] / 2, head[1] + 55, apdat_.resCom_.img, b_frame, -1);
 						}
 					}
 					if (frame_ >= 10)
 					{
-						int value = frame_ - 10;
-						int length = value;
+						int length = frame_ - 10;
 						// The message is revealed one pixel row per frame from frame 10 until it
 						// reaches the box height.
 						if (length >= disp[3])
@@ -153,10 +155,9 @@ namespace system.form
 							length = disp[3];
 						}
 						g.ClipRect(disp[0], disp[1], disp[2], length, true);
-						string message = null;
-						message = StringUtil.Replace("得到了<co=25,85,255><0></co>张券！！", JString.ValueOf(balance_));
+						string message = StringUtil.Replace("得到了<co=25,85,255><0></co>张券！！", JString.ValueOf(balance_));
 						g.PushFont(10);
-						TextLayout.Draw(g, message, disp[0], disp[1], disp[2], disp[3], main.AppData.COLOR_BLACK, 0, 34);
+						TextLayout.Draw(g, message, disp[0], disp[1], disp[2], disp[3], AppData.COLOR_BLACK, 0, 34);
 						g.PopFont();
 						g.PopClip();
 					}
@@ -167,17 +168,17 @@ namespace system.form
 					}
 					// Draws in a try/finally so the origin is always reset, even if drawing
 					// throws.
-					global::surface.GameView.AddTouch(2);
+					GameView.AddTouch(2);
 				}
 				else
 				{
-					if (type_ == 1)
+					if (type_ == TYPE_OFFERWALL)
 					{
 						ConnectForm.DrawConnect(g);
 					}
 					else
 					{
-						if (type_ == 2)
+						if (type_ == TYPE_SHOWMOVIE)
 						{
 							ConnectForm.DrawConnect(g);
 						}
@@ -193,7 +194,7 @@ namespace system.form
 		public override bool Update()
 		{
 			base.Update();
-			if (type_ == 0)
+			if (type_ == TYPE_GET_TAP_JOY)
 			{
 				formMan_.DrawAllForms();
 				if (frame_ == 0)
@@ -205,7 +206,7 @@ namespace system.form
 				apdat_.resCom_.seb[8].Frame();
 				// The first tap skips ahead to frame 60 so the whole message shows; a tap at 60 or
 				// later takes the reward.
-				if (canvas_.CheckKeyPulse(1048576))
+				if (canvas_.CheckKeyPulse(GameView.KEY_DECIDE))
 				{
 					if (frame_ < 60)
 					{
@@ -226,15 +227,15 @@ namespace system.form
 			{
 				if (type_ == TYPE_OFFERWALL)
 				{
-					system.tapjoy.ui.Tapjoy.OfferState state = tapjoy_.GetOfferState();
-					if (state == system.tapjoy.ui.Tapjoy.OfferState.Failed)
+					Tapjoy.OfferState state = tapjoy_.GetOfferState();
+					if (state == Tapjoy.OfferState.Failed)
 					{
 						// Pops itself, then pushes an error dialog in its place; PostReq closes
 						// the form silently.
 						base.Pop();
-						return base.Push(global::form.SubForm.MakeDialog(LT("通信失败")));
+						return base.Push(SubForm.MakeDialog(LT("通信失败")));
 					}
-					if (state == system.tapjoy.ui.Tapjoy.OfferState.PostReq)
+					if (state == Tapjoy.OfferState.PostReq)
 					{
 						return base.Pop();
 					}
@@ -243,13 +244,13 @@ namespace system.form
 				{
 					if (type_ == TYPE_SHOWMOVIE)
 					{
-						system.tapjoy.ui.Tapjoy.OfferState state = tapjoy_.GetOfferState();
-						if (state == system.tapjoy.ui.Tapjoy.OfferState.Failed)
+						Tapjoy.OfferState state = tapjoy_.GetOfferState();
+						if (state == Tapjoy.OfferState.Failed)
 						{
 							base.Pop();
-							return base.Push(global::form.SubForm.MakeDialog(LT("通信失败")));
+							return base.Push(SubForm.MakeDialog(LT("通信失败")));
 						}
-						if (state == system.tapjoy.ui.Tapjoy.OfferState.PostReq)
+						if (state == Tapjoy.OfferState.PostReq)
 						{
 							return base.Pop();
 						}
@@ -278,15 +279,15 @@ namespace system.form
 		/// </summary>
 		public static bool AcquireBalance()
 		{
-			MyTapjoy tapjoy = system.tapjoy.MyTapjoy.GetInstance();
+			MyTapjoy tapjoy = MyTapjoy.GetInstance();
 			if (tapjoy.GetBalance() <= 0)
 			{
 				return false;
 			}
-			global::form.FormManager formman = global::form.FormManager.GetInstance();
+			FormManager formman = FormManager.GetInstance();
 			for (int n = 0; n < formman.GetFormsNum(); n++)
 			{
-				kairo.unity.form.FormBase form = formman.GetForm(n);
+				FormBase form = formman.GetForm(n);
 				if (form is TapjoyForm)
 				{
 					if (((TapjoyForm)form).type_ == TYPE_GET_TAP_JOY)
@@ -301,11 +302,10 @@ namespace system.form
 
 		public static void ShowOfferwall()
 		{
-			MyTapjoy tapjoy = system.tapjoy.MyTapjoy.GetInstance();
-			global::form.FormManager formman = global::form.FormManager.GetInstance();
+			FormManager formman = FormManager.GetInstance();
 			for (int n = 0; n < formman.GetFormsNum(); n++)
 			{
-				kairo.unity.form.FormBase form = formman.GetForm(n);
+				FormBase form = formman.GetForm(n);
 				if (form is TapjoyForm)
 				{
 					if (((TapjoyForm)form).type_ == TYPE_OFFERWALL)
@@ -317,7 +317,7 @@ namespace system.form
 			// With ad tracking restricted, a guidance dialog is shown instead of the offer wall.
 			if (KairoPlugin.IsTapjoyRestriction())
 			{
-				formman.Push(global::form.SubForm.MakeDialog(KairoText.LT("如果想使用Tapjoy的功能，\n请解除追踪型广告限制，重新启动游戏\n设定游戏 > 隐私 > 广告 > 追踪型广告限制")));
+				formman.Push(SubForm.MakeDialog(KairoText.LT("如果想使用Tapjoy的功能，\n请解除追踪型广告限制，重新启动游戏\n设定游戏 > 隐私 > 广告 > 追踪型广告限制")));
 			}
 			else
 			{
@@ -327,11 +327,10 @@ namespace system.form
 
 		public static void ShowMovie()
 		{
-			MyTapjoy tapjoy = system.tapjoy.MyTapjoy.GetInstance();
-			global::form.FormManager formman = global::form.FormManager.GetInstance();
+			FormManager formman = FormManager.GetInstance();
 			for (int n = 0; n < formman.GetFormsNum(); n++)
 			{
-				kairo.unity.form.FormBase form = formman.GetForm(n);
+				FormBase form = formman.GetForm(n);
 				if (form is TapjoyForm)
 				{
 					if (((TapjoyForm)form).type_ == TYPE_SHOWMOVIE)
@@ -342,7 +341,7 @@ namespace system.form
 			}
 			if (KairoPlugin.IsTapjoyRestriction())
 			{
-				formman.Push(global::form.SubForm.MakeDialog(KairoText.LT("如果想使用Tapjoy的功能，\n请解除追踪型广告限制，重新启动游戏\n设定游戏 > 隐私 > 广告 > 追踪型广告限制")));
+				formman.Push(SubForm.MakeDialog(KairoText.LT("如果想使用Tapjoy的功能，\n请解除追踪型广告限制，重新启动游戏\n设定游戏 > 隐私 > 广告 > 追踪型广告限制")));
 			}
 			else
 			{
