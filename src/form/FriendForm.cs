@@ -15,7 +15,6 @@ namespace system.form
     using main;
     using global::surface;
     using System;
-    using System.Threading;
     using system.friend;
     using system.friend.ui;
 
@@ -199,7 +198,7 @@ namespace system.form
                 // The friend-list thread saves first. It calls CgiRegistFriend only when the play
                 // minutes differ from the last value sent, then records the new value, so
                 // unchanged minutes cause no upload.
-                this.th_ = new JThread((ThreadStart) (() =>
+                this.th_ = new JThread(() =>
                 {
                     try
                     {
@@ -229,14 +228,14 @@ namespace system.form
                         // to leave the connecting state, whether the job succeeded or failed.
                         this.th_ = null;
                     }
-                }));
+                });
                 th_.Start();
                 // Bit 1 of ints[0] records that the about-friend explanation (type 0xb) was shown.
                 // It is set before the push, so the dialog appears only once.
                 if (!BitUtil.Check(this.friendData_.friSave_.ints[0].Get(), 1))
                 {
                     this.friendData_.friSave_.ints[0] = new SecureInt(BitUtil.On(this.friendData_.friSave_.ints[0].Get(), 1));
-                    base.Push((FormBase)new FriendForm(0xb));
+                    base.Push(new FriendForm(0xb));
                 }
             }
             else if (this.type_ == 3)
@@ -257,7 +256,7 @@ namespace system.form
             }
             else if (this.type_ == 0x10)
             {
-                this.th_ = new JThread((ThreadStart) (() =>
+                this.th_ = new JThread(() =>
                 {
                     try
                     {
@@ -283,10 +282,10 @@ namespace system.form
                         if (leader != null)
                         {
                             GameDataRecord record = new GameDataRecord(0, true);
-                            record.Add("rank", (long) apdat_.GetRank());
-                            record.Add("chara", (long) leader.characterIndex_);
-                            record.Add("level", (long) leader.GetLevel());
-                            record.Add("skill", (long) leader.GetSkill().attackId_);
+                            record.Add("rank", apdat_.GetRank());
+                            record.Add("chara", leader.characterIndex_);
+                            record.Add("level", leader.GetLevel());
+                            record.Add("skill", leader.GetSkill().attackId_);
                             string equip = string.Empty;
                             Vector<Nouryoku> nouryokuList = leader.GetEquipNouryokuList(true);
                             for (int i = 0; i < nouryokuList.Size(); i++)
@@ -301,9 +300,9 @@ namespace system.form
                                 equip = equip + nouryoku.GetData().id_;
                             }
                             record.Add("s0", equip);
-                            record.Add("login_day_count", (long) apdat_.save_.lngs[4]);
+                            record.Add("login_day_count", apdat_.save_.lngs[4]);
                             // The record is built and sent only when a leader exists.
-                            record.Add("ver", (long) 0x6f);
+                            record.Add("ver", 111L);
                             record.Add("is_alive", 1L);
                             kairoBase.ConnectGameData(record);
                         }
@@ -368,7 +367,7 @@ namespace system.form
                                 Human human = apdat_.humans_.ElementAt(j);
                                 // human.friend_ is checked for null first, so humans without a
                                 // friend never count as a match.
-                                if ((human.friend_ != null) && ((object)friend.GetHuman().friend_ == (object)human.friend_))
+                                if ((human.friend_ != null) && (friend.GetHuman().friend_ == human.friend_))
                                 {
                                     is_del = false;
                                     break;
@@ -376,7 +375,7 @@ namespace system.form
                             }
                             if (is_del)
                             {
-                                Log.Info("#### 削除 " + friend.name_.Get(), (Exception)null);
+                                Log.Info("#### 削除 " + friend.name_.Get(), null);
                                 myFriend.friends_.RemoveElementAt(i);
                             }
                         }
@@ -438,12 +437,12 @@ namespace system.form
                     {
                         this.th_ = null;
                     }
-                }));
+                });
                 th_.Start();
             }
             else if (this.type_ == 0x11)
             {
-                this.th_ = new JThread((ThreadStart) (() =>
+                this.th_ = new JThread(() =>
                 {
                     try
                     {
@@ -528,7 +527,7 @@ namespace system.form
                     {
                         this.th_ = null;
                     }
-                }));
+                });
                 th_.Start();
             }
             // While a thread runs, both soft keys use label 0. Otherwise the pair for this type
@@ -607,7 +606,7 @@ namespace system.form
                 }
                 if (Config.PRINT)
                 {
-                    Log.Info("type_" + this.type_, (Exception)null);
+                    Log.Info("type_" + this.type_, null);
                 }
             }
             finally
@@ -1203,7 +1202,7 @@ namespace system.form
                     TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + (width / 2)), (float)(top + 5), COLOR_WHITE, 2);
                     friendResource.DrawSeb(g, (float)(left + 0x3b), (float)((top + 9) + 9), 0x10);
                     int playBonus = this.friendData_.GetPlayBonus();
-                    apdat_.DrawNumImage(g, 0x11, string.Empty, (long)playBonus, string.Empty, ((left + 80) + 7), (top + 12) + 9, 0, 2);
+                    apdat_.DrawNumImage(g, 0x11, string.Empty, playBonus, string.Empty, ((left + 80) + 7), (top + 12) + 9, 0, 2);
                     friendResource.seb[0x12].DrawFrame(g, (float)(left + 0x62), (float)((top + 11) + 9), friendResource.img, 0, -1);
                     g.SetColor(COLOR_WHITE);
                     // "(max)" is shown once the bonus has reached PLAY_BONUS_MAX.
@@ -1253,7 +1252,7 @@ namespace system.form
                 x = rect[MyFormBase.WNDRET_BOX_LEFT] + 14;
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 15;
                 friendResource.DrawSeb(g, (float)x, (float)y, 0x10);
-                DrawNumImage(g, 0x11, (long)this.value1_, (x + 0x15) + 7, y + 3, 0, 2);
+                DrawNumImage(g, 0x11, this.value1_, (x + 0x15) + 7, y + 3, 0, 2);
                 friendResource.seb[0x12].DrawFrame(g, (float)(x + 0x27), (float)(y + 3), friendResource.img, 0, -1);
                 if ((this.frame_ >= startFrame) && (this.frame_ < (startFrame + 0x10)))
                 {
@@ -1369,7 +1368,7 @@ namespace system.form
                     // The total shown is the per-friend bonus times the number of new friends. For
                     // example, 3 new friends at 5 each shows 15.
                     int playBonus = this.friendData_.PLAY_NEW_FRIEND_BONUS * this.friendData_.newFriendList_.Size();
-                    DrawNumImage(g, 0x11, (long)playBonus, ((left + 80) + 7), (top + 12) + 9, 0, 2);
+                    DrawNumImage(g, 0x11, playBonus, ((left + 80) + 7), (top + 12) + 9, 0, 2);
                     friendResource.seb[0x12].DrawFrame(g, (float)(left + 0x62), (float)((top + 11) + 9), friendResource.img, 0, -1);
                 }
                 if (this.frame_ >= 0x18)
@@ -1411,7 +1410,7 @@ namespace system.form
                 x = rect[MyFormBase.WNDRET_BOX_LEFT] + 14;
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 15;
                 friendResource.DrawSeb(g, (float)x, (float)y, 0x10);
-                DrawNumImage(g, 0x11, (long)this.friendData_.PLAY_NEW_FRIEND_BONUS, (x + 0x15) + 7, y + 3, 0, 2);
+                DrawNumImage(g, 0x11, this.friendData_.PLAY_NEW_FRIEND_BONUS, (x + 0x15) + 7, y + 3, 0, 2);
                 friendResource.seb[0x12].DrawFrame(g, (float)(x + 0x27), (float)(y + 3), friendResource.img, 0, -1);
                 if ((this.frame_ >= startFrame) && (this.frame_ < (startFrame + 0x10)))
                 {
@@ -1503,7 +1502,6 @@ namespace system.form
 
         public override bool OnTouchEvent(TouchEvent e)
         {
-            TouchComponent component = e.component;
             return true;
         }
 
