@@ -121,12 +121,12 @@ namespace system.form
         private static int[] drawRandomFriend_result = new int[4];
 
         public FriendForm()
-            : base(0x385)
+            : base(FORMID_FRIEND)
         {
         }
 
         public FriendForm(int type)
-            : base(0x385)
+            : base(FORMID_FRIEND)
         {
             this.type_ = type;
             this.select_ = 0;
@@ -144,7 +144,7 @@ namespace system.form
         public static FriendForm MakeErrorMsgForm(string msg, string msg_sub)
         {
             FriendForm frm = new FriendForm();
-            frm.type_ = 10;
+            frm.type_ = TYPE_ERROR_MSG;
             frm.textLay_ = new TextLayout();
             frm.textLay_.SetSize(140f, 44f);
             frm.textLay_.SetColor(COLOR_BLACK);
@@ -185,15 +185,15 @@ namespace system.form
             LoadResource();
             int soft_label_left = softLabels_[this.type_][0];
             int soft_label_right = softLabels_[this.type_][1];
-            if (this.type_ == 0)
+            if (this.type_ == TYPE_INPUT_NAME)
             {
                 this.text_ = string.Empty;
             }
-            else if (this.type_ == 1)
+            else if (this.type_ == TYPE_RENAME)
             {
                 this.text_ = SecureString.ToString(MyFriend.GetInstance().friSave_.strs[0]);
             }
-            else if (this.type_ == 2)
+            else if (this.type_ == TYPE_FRIEND_LIST)
             {
                 // The friend-list thread saves first. It calls CgiRegistFriend only when the play
                 // minutes differ from the last value sent, then records the new value, so
@@ -235,14 +235,14 @@ namespace system.form
                 if (!BitUtil.Check(this.friendData_.friSave_.ints[0].Get(), 1))
                 {
                     this.friendData_.friSave_.ints[0] = new SecureInt(BitUtil.On(this.friendData_.friSave_.ints[0].Get(), 1));
-                    base.Push(new FriendForm(0xb));
+                    base.Push(new FriendForm(TYPE_ABOUT_FRIEND));
                 }
             }
-            else if (this.type_ == 3)
+            else if (this.type_ == TYPE_SEARCH)
             {
                 this.text_ = string.Empty;
             }
-            else if (this.type_ == 0xb)
+            else if (this.type_ == TYPE_ABOUT_FRIEND)
             {
                 string dialog = KairoText.LT("最多可以将全国的玩家<br>登录为<0>个<br>好友。<br>你能够根据好友的游戏时间<br>得到相应的奖励。<br>要到好友的ID，<br>提出申请吧。");
                 this.textLay_ = new TextLayout();
@@ -254,7 +254,7 @@ namespace system.form
                 this.textLay_.SetText(StringUtil.Replace(dialog, JString.ValueOf(this.friendData_.FRIEND_MAX)));
                 this.textLay_.Flush();
             }
-            else if (this.type_ == 0x10)
+            else if (this.type_ == TYPE_RESIST_MY_GAMEDATA)
             {
                 this.th_ = new JThread(() =>
                 {
@@ -440,7 +440,7 @@ namespace system.form
                 });
                 th_.Start();
             }
-            else if (this.type_ == 0x11)
+            else if (this.type_ == TYPE_UPDATE_RANDOM_FRIEND_LIST)
             {
                 this.th_ = new JThread(() =>
                 {
@@ -576,11 +576,11 @@ namespace system.form
                 return true;
             }
             // Sync-only types have no screen of their own, so they pop as soon as th_ is cleared.
-            if ((this.type_ == 0x10) && (this.th_ == null))
+            if ((this.type_ == TYPE_RESIST_MY_GAMEDATA) && (this.th_ == null))
             {
                 return base.Pop();
             }
-            if ((this.type_ == 0x11) && (this.th_ == null))
+            if ((this.type_ == TYPE_UPDATE_RANDOM_FRIEND_LIST) && (this.th_ == null))
             {
                 return base.Pop();
             }
@@ -627,7 +627,7 @@ namespace system.form
             {
                 ConnectForm.DrawConnect(g);
             }
-            else if (this.type_ == 0)
+            else if (this.type_ == TYPE_INPUT_NAME)
             {
                 int x = 12;
                 int y = 60;
@@ -639,7 +639,7 @@ namespace system.form
                 g.DrawString(KairoText.LT("开始游戏前"), 120f, (float)(y + 10), 2);
                 g.SetColor(Graphics.GetColorOfRGB(0xcf, 0xf5, 0xff));
                 g.DrawString(KairoText.LT("请输入你的昵称"), 120f, (float)(y + 0x1c), 2);
-                FillRect2(g, x + 0x18, y + 0x2f, 0xab, 0x18, Graphics.GetColorOfRGB(0xb8, 0xb8, 0xb8), Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
+                FillRect2(g, x + 0x18, y + 0x2f, 0xab, 0x18, Graphics.GetColorOfRGB(0xb8, 0xb8, 0xb8), COLOR_WHITE);
                 g.SetColor(0xa6, 0xa7, 0xb3);
                 string comment = KairoText.LT("触摸这里");
                 if ((this.text_ != null) && (StringEx.Length(this.text_) > 0))
@@ -657,9 +657,9 @@ namespace system.form
                 g.SetColor(Graphics.GetColorOfRGB(70, 70, 70));
                 int[] rect = this.DrawCommand(g, KairoText.LT("OK"), 120, (y + height) - 0x19, 2, true, 20, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect[0], rect[1], rect[2], rect[3], 0x20001, TouchOption.Create().Margin(40, 40, 10, 20));
-                friendResource.seb[2].DrawFrame(g, (float)(x + 0x8e), (float)(y + 0x6d), friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_OBJ01].DrawFrame(g, (float)(x + 0x8e), (float)(y + 0x6d), friendResource.img, 0, -1);
             }
-            else if (this.type_ == 1)
+            else if (this.type_ == TYPE_RENAME)
             {
                 int x = 12;
                 int y = 60;
@@ -669,7 +669,7 @@ namespace system.form
                 DrawGradation(g, x + 2, y + 2, 0, 0, width - 4, height - 4, 1, 0x7d, 0xff, 0x6b, 220, 0xff);
                 g.SetColor(Graphics.GetColorOfRGB(0xcf, 0xf5, 0xff));
                 g.DrawString(KairoText.LT("请输入新的昵称"), 120f, (float)(y + 0x1c), 2);
-                FillRect2(g, x + 0x18, y + 0x2f, 0xab, 0x18, Graphics.GetColorOfRGB(0xb8, 0xb8, 0xb8), Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
+                FillRect2(g, x + 0x18, y + 0x2f, 0xab, 0x18, Graphics.GetColorOfRGB(0xb8, 0xb8, 0xb8), COLOR_WHITE);
                 g.SetColor(0xa6, 0xa7, 0xb3);
                 string comment = KairoText.LT("触摸这里");
                 if ((this.text_ != null) && (StringEx.Length(this.text_) > 0))
@@ -687,16 +687,16 @@ namespace system.form
                 g.SetColor(Graphics.GetColorOfRGB(70, 70, 70));
                 int[] rect = this.DrawCommand(g, KairoText.LT("OK"), 120, (y + height) - 0x19, 2, true, 20, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect[0], rect[1], rect[2], rect[3], 0x20001, TouchOption.Create().Margin(40, 40, 10, 20));
-                friendResource.seb[2].DrawFrame(g, (float)(x + 0x8e), (float)(y + 0x6d), friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_OBJ01].DrawFrame(g, (float)(x + 0x8e), (float)(y + 0x6d), friendResource.img, 0, -1);
             }
-            else if (this.type_ == 2)
+            else if (this.type_ == TYPE_FRIEND_LIST)
             {
                 int width = 0xe0;
                 int height = 0xe0;
                 // This is the ceiling of FRIEND_MAX / 5. For example, FRIEND_MAX 12 gives (12 + 4)
                 // / 5 = 3 pages, and the page arrows are drawn only when there is more than one
                 // page.
-                int pageCount = ((this.friendData_.FRIEND_MAX + 5) - 1) / 5;
+                int pageCount = ((this.friendData_.FRIEND_MAX + FRIEND_LIST_MAX) - 1) / FRIEND_LIST_MAX;
                 string title = KairoText.LT("<0>  <1>小时 <2>分", this.friendData_.friSave_.strs[0] + "\t" + (this.friendData_.friSave_.ints[1].Get() / 60) + "\t" + (this.friendData_.friSave_.ints[1].Get() % 60));
                 int[] rect = null;
                 if (pageCount > 1)
@@ -719,10 +719,10 @@ namespace system.form
                 int centerX = 120;
                 int timeX = rect[MyFormBase.WNDRET_BOX_RIGHT] - 10;
                 lineY = rect[MyFormBase.WNDRET_BOX_TOP] + 20;
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < FRIEND_LIST_MAX; i++)
                 {
 
-                    int index = (this.page_ * 5) + i;
+                    int index = (this.page_ * FRIEND_LIST_MAX) + i;
                     if (index < this.friendData_.FRIEND_MAX)
                     {
                         Friend friend = null;
@@ -732,7 +732,7 @@ namespace system.form
                         // it takes slot 0, and every friend row shifts down by one index.
                         if ((this.friendData_.applyList_.Size() > 0) && (this.friendData_.friendList_.Size() < this.friendData_.FRIEND_MAX))
                         {
-                            if (this.friendData_.FRIEND_MAX <= 5)
+                            if (this.friendData_.FRIEND_MAX <= FRIEND_LIST_MAX)
                             {
                                 if (index == (this.friendData_.FRIEND_MAX - 1))
                                 {
@@ -761,7 +761,7 @@ namespace system.form
                         int centerY = lineY + 10;
                         if (friend != null)
                         {
-                            FillRect2(g, rect[MyFormBase.WNDRET_BOX_LEFT] + 3, lineY, 0xc4, 0x20, Graphics.GetColorOfRGB(0x1f, 80, 0x4b), Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
+                            FillRect2(g, rect[MyFormBase.WNDRET_BOX_LEFT] + 3, lineY, 0xc4, 0x20, Graphics.GetColorOfRGB(0x1f, 80, 0x4b), COLOR_WHITE);
                             g.SetColor(COLOR_BLACK);
                             g.DrawString(LF("10,,+1"), KairoText.LT("<0>", SecureString.ToString(friend.name_)), (float)nameX, (float)centerY, 1);
                             g.SetColor(COLOR_RED);
@@ -769,7 +769,7 @@ namespace system.form
                         }
                         else if (isApply)
                         {
-                            FillRect2(g, rect[MyFormBase.WNDRET_BOX_LEFT] + 3, lineY, 0xc4, 0x20, Graphics.GetColorOfRGB(0x1f, 80, 0x4b), Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
+                            FillRect2(g, rect[MyFormBase.WNDRET_BOX_LEFT] + 3, lineY, 0xc4, 0x20, Graphics.GetColorOfRGB(0x1f, 80, 0x4b), COLOR_WHITE);
                             friend = this.friendData_.applyList_.FirstElement();
                             g.SetColor(COLOR_BLACK);
                             g.DrawString(LF("10,,+1"), KairoText.LT("<0>", SecureString.ToString(friend.name_)), (float)nameX, (float)line1Y, 1);
@@ -811,7 +811,7 @@ namespace system.form
                 cmd = this.DrawCommand(g, KairoText.LT("告知ID"), y, lineY, 2, (this.select_ == 5) && (this.select2_ == 1), 10, (this.select_ == 5) && (this.select2_ == 1));
                 GameView.AddTouch(g, 3, cmd[0], cmd[1], cmd[2], cmd[3], 0x20006, TouchOption.Create().Margin(20, 20, 10, 10));
             }
-            else if (this.type_ == 3)
+            else if (this.type_ == TYPE_SEARCH)
             {
                 int x = 12;
                 int y = 60;
@@ -850,7 +850,7 @@ namespace system.form
                 GameView.AddTouch(g, 3, x + 0x18, y + 0x19, 0xab, 0x18, 0x3e80001, TouchOption.Create().Margin(40, 40, 10, 10));
                 g.SetColor(Graphics.GetColorOfRGB(0xcf, 0xf5, 0xff));
                 g.DrawString(KairoText.LT("搜索在这里"), 120f, (float)(y + 0x38), 2);
-                FillRect2(g, x + 0x18, y + 0x47, 0xab, 0x18, Graphics.GetColorOfRGB(0xb8, 0xb8, 0xb8), Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
+                FillRect2(g, x + 0x18, y + 0x47, 0xab, 0x18, Graphics.GetColorOfRGB(0xb8, 0xb8, 0xb8), COLOR_WHITE);
                 g.SetColor(0xa6, 0xa7, 0xb3);
                 string comment = KairoText.LT("在这里输入");
                 if ((this.text_ != null) && (StringEx.Length(this.text_) > 0))
@@ -868,16 +868,16 @@ namespace system.form
                 int[] rect = this.DrawCommand(g, KairoText.LT("搜索"), 120, (y + height) - 0x19, 2, true, 10, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect[0], rect[1], rect[2], rect[3], 0x20001, TouchOption.Create().Margin(40, 40, 10, 20));
             }
-            else if (this.type_ == 4)
+            else if (this.type_ == TYPE_APPLY)
             {
                 int width = 0xd4;
                 int height = 0x76;
                 int[] rect = DrawWindow(g, width, height, KairoText.LT("确认"), 5, 6, 7, MyFormBase.WNDFLAG_BOX);
                 int textY = rect[MyFormBase.WNDRET_BOX_TOP] + 13;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 13;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 x = rect[MyFormBase.WNDRET_BOX_RIGHT] - 0x22;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 g.SetColor(COLOR_BLACK);
                 textY = rect[MyFormBase.WNDRET_BOX_TOP] + 11;
                 string text1 = KairoText.LT("<0>");
@@ -899,7 +899,7 @@ namespace system.form
                 rect2 = this.DrawCommand(g, KairoText.LT("取消"), rightX, textY, 2, this.select_ == 1, 10, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect2[0], rect2[1], rect2[2], rect2[3], 0x20001, TouchOption.Create().Margin(20, 20, 10, 10));
             }
-            else if (this.type_ == 5)
+            else if (this.type_ == TYPE_APPLY_CONFIRM)
             {
                 int width = 0xe8;
                 int height = 0x76;
@@ -923,16 +923,16 @@ namespace system.form
                 rect2 = this.DrawCommand(g, KairoText.LT("关闭"), rightX, y, 2, this.select_ == 1, 10, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect2[0], rect2[1], rect2[2], rect2[3], 0x20001, TouchOption.Create().Margin(20, 20, 10, 10));
             }
-            else if (this.type_ == 6)
+            else if (this.type_ == TYPE_APPROVE)
             {
                 int width = 0xd4;
                 int height = 0x76;
                 int[] rect = DrawWindow(g, width, height, KairoText.LT("确认"), 5, 6, 7, MyFormBase.WNDFLAG_BOX);
                 int textY = rect[MyFormBase.WNDRET_BOX_TOP] + 13;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 13;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 x = rect[MyFormBase.WNDRET_BOX_RIGHT] - 0x22;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 g.SetColor(COLOR_BLACK);
                 textY = rect[MyFormBase.WNDRET_BOX_TOP] + 11;
                 string text1 = KairoText.LT("<0>");
@@ -954,13 +954,13 @@ namespace system.form
                 rect2 = this.DrawCommand(g, KairoText.LT("拒绝"), rightX, textY, 2, this.select_ == 1, 10, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect2[0], rect2[1], rect2[2], rect2[3], 0x20001, TouchOption.Create().Margin(20, 20, 10, 10));
             }
-            else if (this.type_ == 7)
+            else if (this.type_ == TYPE_APPROVE2)
             {
                 int width = 0xd4;
                 int height = 0x84;
                 string title = KairoText.LT("同意好友");
                 int[] rect = DrawWindow(g, width, height, title, 5, 6, 0x15, MyFormBase.WNDFLAG_BOX);
-                friendResource.seb[5].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 6), friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_FOUNDATION].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 6), friendResource.img, 0, -1);
                 // The first 30 frames show a still image; the sprite starts animating at frame 30.
                 int startFrame = 0x1e;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 0x2e;
@@ -970,8 +970,8 @@ namespace system.form
                 {
                     animFrame = this.frame_;
                 }
-                int maxFrame = friendResource.seb[7].GetMaxFrame();
-                friendResource.seb[7].DrawFrame(g, (float)x, (float)y, friendResource.img, animFrame % maxFrame, -1);
+                int maxFrame = friendResource.seb[RESFRIEND_SEB_JUMP_ASSIST01].GetMaxFrame();
+                friendResource.seb[RESFRIEND_SEB_JUMP_ASSIST01].DrawFrame(g, (float)x, (float)y, friendResource.img, animFrame % maxFrame, -1);
                 x = rect[MyFormBase.WNDRET_BOX_LEFT] + 0x2e;
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 15;
                 if ((this.frame_ >= startFrame) && (this.frame_ < (startFrame + 0x10)))
@@ -980,14 +980,14 @@ namespace system.form
                     // frame every 4 draws, so frames 0 to 3. The sound plays only on the first of
                     // those frames.
                     animFrame = (this.frame_ - startFrame) / 4;
-                    friendResource.seb[4].DrawFrame(g, (float)x, (float)(y + 8), friendResource.img, animFrame, -1);
+                    friendResource.seb[RESFRIEND_SEB_EFFECT00].DrawFrame(g, (float)x, (float)(y + 8), friendResource.img, animFrame, -1);
                     if (this.frame_ == startFrame)
                     {
                         apdat_.PlaySe(0x1a);
                     }
                 }
-                friendResource.seb[3].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x5e), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 13), friendResource.img, 0, -1);
-                g.SetColor(Graphics.GetColorOfRGB(0, 0x80, 0xff));
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x5e), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 13), friendResource.img, 0, -1);
+                g.SetColor(COLOR_AQUA);
                 g.DrawString(KairoText.LT("增加好友"), (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x7c), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 0x13), 1);
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 0x29;
                 // The clip height grows by one pixel per frame, so the message is revealed
@@ -1003,7 +1003,7 @@ namespace system.form
                 TextLayout.Draw(g, dialog, rect[MyFormBase.WNDRET_BOX_LEFT] + 0x66, y, 100f, 30f, COLOR_BLACK, 4, MyFormBase.Jp() ? 1 : 2);
                 g.ClearClip();
                 // The close mark appears at frame 24 (PLAY_BONUS_END_FRAME).
-                if (this.frame_ >= 0x18)
+                if (this.frame_ >= PLAY_BONUS_END_FRAME)
                 {
                     apdat_.resCom_.seb[8].Draw(g, (float)(rect[MyFormBase.WNDRET_RIGHT] - 8), (float)(rect[MyFormBase.WNDRET_BOTTOM] - 8), apdat_.resCom_.img, -1);
                 }
@@ -1012,16 +1012,16 @@ namespace system.form
                 g.DrawString(KairoText.LT("进行游戏可能会得到奖励"), 120f, (float)y, 2);
                 GameView.AddTouch(2);
             }
-            else if (this.type_ == 8)
+            else if (this.type_ == TYPE_REFUSE)
             {
                 int width = 0xd4;
                 int height = 0x76;
                 int[] rect = DrawWindow(g, width, height, KairoText.LT("确认"), 5, 6, 7, MyFormBase.WNDFLAG_BOX);
                 int textY = rect[MyFormBase.WNDRET_BOX_TOP] + 13;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 13;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 x = rect[MyFormBase.WNDRET_BOX_RIGHT] - 0x22;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 g.SetColor(COLOR_BLACK);
                 textY = rect[MyFormBase.WNDRET_BOX_TOP] + 11;
                 string comment = KairoText.LT("<0>");
@@ -1050,16 +1050,16 @@ namespace system.form
                 rect2 = this.DrawCommand(g, KairoText.LT("返回"), rightX, textY, 2, this.select_ == 1, 10, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect2[0], rect2[1], rect2[2], rect2[3], 0x20001, TouchOption.Create().Margin(20, 20, 10, 10));
             }
-            else if (this.type_ == 9)
+            else if (this.type_ == TYPE_REFUSE2)
             {
                 int width = 0xd4;
                 int height = 0x76;
                 int[] rect = DrawWindow(g, width, height, KairoText.LT("确认"), 5, 6, 7, MyFormBase.WNDFLAG_BOX);
                 int textY = rect[MyFormBase.WNDRET_BOX_TOP] + 13;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 13;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 x = rect[MyFormBase.WNDRET_BOX_RIGHT] - 0x22;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 g.SetColor(COLOR_BLACK);
                 textY = rect[MyFormBase.WNDRET_BOX_TOP] + 11;
                 string s = MyFormBase.LT("确定要删除\n<0>吗？");
@@ -1077,16 +1077,16 @@ namespace system.form
                 rect2 = this.DrawCommand(g, KairoText.LT("返回"), rightX, textY, 2, this.select_ == 1, 10, this.select_ == 1);
                 GameView.AddTouch(g, 3, rect2[0], rect2[1], rect2[2], rect2[3], 0x20001, TouchOption.Create().Margin(20, 20, 10, 10));
             }
-            else if (this.type_ == 10)
+            else if (this.type_ == TYPE_ERROR_MSG)
             {
                 int width = 0xd4;
                 int height = 0x76;
                 int[] rect = DrawWindow(g, width, height, KairoText.LT("报告"), 5, 6, 7, MyFormBase.WNDFLAG_BOX);
                 int textY = rect[MyFormBase.WNDRET_BOX_TOP] + 13;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 13;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 x = rect[MyFormBase.WNDRET_BOX_RIGHT] - 0x22;
-                friendResource.seb[3].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)x, (float)textY, friendResource.img, 0, -1);
                 g.SetColor(COLOR_BLACK);
                 textY = rect[MyFormBase.WNDRET_BOX_TOP] + 8;
                 x = rect[MyFormBase.WNDRET_BOX_LEFT] + 0x22;
@@ -1097,26 +1097,26 @@ namespace system.form
                 apdat_.resCom_.seb[8].Draw(g, (float)(rect[MyFormBase.WNDRET_RIGHT] - 11), (float)(rect[MyFormBase.WNDRET_BOTTOM] - 11), apdat_.resCom_.img, -1);
                 GameView.AddTouch(2);
             }
-            else if (this.type_ == 11)
+            else if (this.type_ == TYPE_ABOUT_FRIEND)
             {
                 int width = 0xe0;
                 int height = 0xad;
                 int[] rect = DrawWindow(g, width, height, KairoText.LT("关于好友"), 10, 5, 0x19, MyFormBase.WNDFLAG_BOX);
                 this.textLay_.Draw(g, (float)rect[MyFormBase.WNDRET_BOX_LEFT], (float)rect[MyFormBase.WNDRET_BOX_TOP]);
-                friendResource.seb[11].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x11), (float)(rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5), friendResource.img, this.loopCounter_ % friendResource.seb[11].GetMaxFrame(), -1);
-                friendResource.seb[8].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 0x11), (float)(rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5), friendResource.img, this.loopCounter_ % friendResource.seb[8].GetMaxFrame(), -1);
+                friendResource.seb[RESFRIEND_SEB_TALK_ASSIST01R].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x11), (float)(rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5), friendResource.img, this.loopCounter_ % friendResource.seb[RESFRIEND_SEB_TALK_ASSIST01R].GetMaxFrame(), -1);
+                friendResource.seb[RESFRIEND_SEB_TALK_ASSIST00D].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_RIGHT] - 0x11), (float)(rect[MyFormBase.WNDRET_BOX_BOTTOM] - 5), friendResource.img, this.loopCounter_ % friendResource.seb[RESFRIEND_SEB_TALK_ASSIST00D].GetMaxFrame(), -1);
                 int y = MyFormBase.GetBoxFooterY(rect[MyFormBase.WNDRET_BOX_BOTTOM]);
                 this.DrawCommand(g, KairoText.LT("关闭"), 120, y, 2, true, 10, true);
                 GameView.AddTouch(2, TouchOption.Create(2));
             }
-            else if (this.type_ == 12)
+            else if (this.type_ == TYPE_PLAY_BONUS1)
             {
                 if (isJp)
                 {
                     // This is a translucent black layer over the whole view. The origin is cleared
                     // for the fill and then restored.
                     g.SetRenderMode(1, 0x30, 0xcf);
-                    g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+                    g.SetColor(COLOR_BLACK);
                     int originX = g.GetOriginX();
                     int originY = g.GetOriginY();
                     g.SetOrigin(0, 0);
@@ -1186,24 +1186,24 @@ namespace system.form
                     // animation plays, restarting from frame 0 of its sprite.
                     if (this.frame_ < bodyEnd)
                     {
-                        int talkMaxFrame = friendResource.seb[9].GetMaxFrame();
-                        friendResource.seb[11].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
-                        friendResource.seb[8].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
+                        int talkMaxFrame = friendResource.seb[RESFRIEND_SEB_TALK_ASSIST00R].GetMaxFrame();
+                        friendResource.seb[RESFRIEND_SEB_TALK_ASSIST01R].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
+                        friendResource.seb[RESFRIEND_SEB_TALK_ASSIST00D].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
                     }
                     else
                     {
-                        int clapMaxFrame = friendResource.seb[13].GetMaxFrame();
-                        friendResource.seb[15].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
-                        friendResource.seb[12].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
+                        int clapMaxFrame = friendResource.seb[RESFRIEND_SEB_CLAP_ASSIST00R].GetMaxFrame();
+                        friendResource.seb[RESFRIEND_SEB_CLAP_ASSIST01R].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
+                        friendResource.seb[RESFRIEND_SEB_CLAP_ASSIST00D].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
                     }
                     g.ClearClip();
                     g.SetColor(COLOR_WHITE);
                     string text = KairoText.LT("从好友处获得<co=254,233,1><0></co>小时<co=254,233,1><1></co>分", (this.friendData_.friSave_.ints[3].Get() / 60) + "\t" + (this.friendData_.friSave_.ints[3].Get() % 60));
                     TextLayout.Draw(LF("10,,+1"), g, text, (float)(left + (width / 2)), (float)(top + 5), COLOR_WHITE, 2);
-                    friendResource.DrawSeb(g, (float)(left + 0x3b), (float)((top + 9) + 9), 0x10);
+                    friendResource.DrawSeb(g, (float)(left + 0x3b), (float)((top + 9) + 9), RESFRIEND_SEB_TICKET);
                     int playBonus = this.friendData_.GetPlayBonus();
-                    apdat_.DrawNumImage(g, 0x11, string.Empty, playBonus, string.Empty, ((left + 80) + 7), (top + 12) + 9, 0, 2);
-                    friendResource.seb[0x12].DrawFrame(g, (float)(left + 0x62), (float)((top + 11) + 9), friendResource.img, 0, -1);
+                    apdat_.DrawNumImage(g, RESFRIEND_SEB_NUM_TICKET, string.Empty, playBonus, string.Empty, ((left + 80) + 7), (top + 12) + 9, 0, 2);
+                    friendResource.seb[RESFRIEND_SEB_GET].DrawFrame(g, (float)(left + 0x62), (float)((top + 11) + 9), friendResource.img, 0, -1);
                     g.SetColor(COLOR_WHITE);
                     // "(max)" is shown once the bonus has reached PLAY_BONUS_MAX.
                     if (this.friendData_.GetPlayBonus() >= this.friendData_.PLAY_BONUS_MAX)
@@ -1213,7 +1213,7 @@ namespace system.form
                 }
                 // The buttons appear at frame 24, which is when the body animation finishes (16 +
                 // 8).
-                if (this.frame_ >= 0x18)
+                if (this.frame_ >= PLAY_BONUS_END_FRAME)
                 {
                     g.SetColor(COLOR_WHITE);
                     int[] rect = this.DrawCommand(g, KairoText.LT("获取"), left + 0x43, top + 0x25, 2, this.select_ == 0, 10, this.select_ == 0);
@@ -1222,12 +1222,12 @@ namespace system.form
                     GameView.AddTouch(g, 3, rect[0], rect[1], rect[2], rect[3], 0x20001, TouchOption.Create().Margin(10, 20, 15, 15));
                 }
             }
-            else if (this.type_ == 13)
+            else if (this.type_ == TYPE_PLAY_BONUS2)
             {
                 if (isJp)
                 {
                     g.SetRenderMode(1, 0x30, 0xcf);
-                    g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+                    g.SetColor(COLOR_BLACK);
                     int originX = g.GetOriginX();
                     int originY = g.GetOriginY();
                     g.SetOrigin(0, 0);
@@ -1238,7 +1238,7 @@ namespace system.form
                 string title = KairoText.LT("报告");
                 int flags = MyFormBase.WNDFLAG_BOX;
                 int[] rect = DrawWindow(g, 0xd6, 0x76, title, 6, 4, 7, flags);
-                friendResource.seb[5].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 6), friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_FOUNDATION].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 6), friendResource.img, 0, -1);
                 int startFrame = 0x1e;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 0x2e;
                 int y = rect[MyFormBase.WNDRET_BOX_TOP] + 70;
@@ -1247,23 +1247,23 @@ namespace system.form
                 {
                     animFrame = this.frame_;
                 }
-                int maxFrame = friendResource.seb[7].GetMaxFrame();
-                friendResource.seb[7].DrawFrame(g, (float)x, (float)y, friendResource.img, animFrame % maxFrame, -1);
+                int maxFrame = friendResource.seb[RESFRIEND_SEB_JUMP_ASSIST01].GetMaxFrame();
+                friendResource.seb[RESFRIEND_SEB_JUMP_ASSIST01].DrawFrame(g, (float)x, (float)y, friendResource.img, animFrame % maxFrame, -1);
                 x = rect[MyFormBase.WNDRET_BOX_LEFT] + 14;
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 15;
-                friendResource.DrawSeb(g, (float)x, (float)y, 0x10);
-                DrawNumImage(g, 0x11, this.value1_, (x + 0x15) + 7, y + 3, 0, 2);
-                friendResource.seb[0x12].DrawFrame(g, (float)(x + 0x27), (float)(y + 3), friendResource.img, 0, -1);
+                friendResource.DrawSeb(g, (float)x, (float)y, RESFRIEND_SEB_TICKET);
+                DrawNumImage(g, RESFRIEND_SEB_NUM_TICKET, this.value1_, (x + 0x15) + 7, y + 3, 0, 2);
+                friendResource.seb[RESFRIEND_SEB_GET].DrawFrame(g, (float)(x + 0x27), (float)(y + 3), friendResource.img, 0, -1);
                 if ((this.frame_ >= startFrame) && (this.frame_ < (startFrame + 0x10)))
                 {
                     animFrame = (this.frame_ - startFrame) / 4;
-                    friendResource.seb[4].DrawFrame(g, (float)(x + 8), (float)(y + 8), friendResource.img, animFrame, -1);
+                    friendResource.seb[RESFRIEND_SEB_EFFECT00].DrawFrame(g, (float)(x + 8), (float)(y + 8), friendResource.img, animFrame, -1);
                     if (this.frame_ == startFrame)
                     {
                         apdat_.PlaySe(0x1a);
                     }
                 }
-                friendResource.seb[3].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x5e), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 13), friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x5e), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 13), friendResource.img, 0, -1);
                 g.SetColor(COLOR_AQUA);
                 g.DrawString(LF("10,,+1"), KairoText.LT("好友奖励GET"), (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 120), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 0x13), 1);
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 0x29;
@@ -1278,18 +1278,18 @@ namespace system.form
                 TextLayout.Draw(g, dialog, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x58), (float)y, 120f, 30f, COLOR_BLACK, 4, 2);
                 g.ClearClip();
                 // The close mark appears at frame 50 (PLAY_BONUS2_END_FRAME).
-                if (this.frame_ >= 0x32)
+                if (this.frame_ >= PLAY_BONUS2_END_FRAME)
                 {
                     apdat_.resCom_.seb[8].Draw(g, (float)(rect[MyFormBase.WNDRET_RIGHT] - 0x11), (float)(rect[MyFormBase.WNDRET_BOTTOM] - 14), apdat_.resCom_.img, -1);
                 }
                 GameView.AddTouch(2);
             }
-            else if (this.type_ == 14)
+            else if (this.type_ == TYPE_NEW_FRIEND_BONUS1)
             {
                 if (isJp)
                 {
                     g.SetRenderMode(1, 0x30, 0xcf);
-                    g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+                    g.SetColor(COLOR_BLACK);
                     int originX = g.GetOriginX();
                     int originY = g.GetOriginY();
                     g.SetOrigin(0, 0);
@@ -1350,28 +1350,28 @@ namespace system.form
                     g.SetClip((float)(left + 2), (float)(top + 2), (float)(width - 4), (float)(height - 4));
                     if (this.frame_ < bodyEnd)
                     {
-                        int talkMaxFrame = friendResource.seb[9].GetMaxFrame();
-                        friendResource.seb[11].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
-                        friendResource.seb[8].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
+                        int talkMaxFrame = friendResource.seb[RESFRIEND_SEB_TALK_ASSIST00R].GetMaxFrame();
+                        friendResource.seb[RESFRIEND_SEB_TALK_ASSIST01R].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
+                        friendResource.seb[RESFRIEND_SEB_TALK_ASSIST00D].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, this.frame_ % talkMaxFrame, -1);
                     }
                     else
                     {
-                        int clapMaxFrame = friendResource.seb[13].GetMaxFrame();
-                        friendResource.seb[15].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
-                        friendResource.seb[12].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
+                        int clapMaxFrame = friendResource.seb[RESFRIEND_SEB_CLAP_ASSIST00R].GetMaxFrame();
+                        friendResource.seb[RESFRIEND_SEB_CLAP_ASSIST01R].DrawFrame(g, (float)(left + 0x10), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
+                        friendResource.seb[RESFRIEND_SEB_CLAP_ASSIST00D].DrawFrame(g, (float)(left + 190), (float)(top + 0x39), friendResource.img, (this.frame_ - bodyEnd) % clapMaxFrame, -1);
                     }
                     g.ClearClip();
                     g.SetColor(COLOR_WHITE);
                     string text = KairoText.LT("好友增加了<co=254,233,1><0>人</co>！", JString.ValueOf(this.friendData_.newFriendList_.Size()));
                     TextLayout.Draw(g, text, (float)(left + (width / 2)), (float)(top + 5), COLOR_WHITE, 2);
-                    friendResource.DrawSeb(g, (float)(left + 0x3b), (float)((top + 9) + 9), 0x10);
+                    friendResource.DrawSeb(g, (float)(left + 0x3b), (float)((top + 9) + 9), RESFRIEND_SEB_TICKET);
                     // The total shown is the per-friend bonus times the number of new friends. For
                     // example, 3 new friends at 5 each shows 15.
                     int playBonus = this.friendData_.PLAY_NEW_FRIEND_BONUS * this.friendData_.newFriendList_.Size();
-                    DrawNumImage(g, 0x11, playBonus, ((left + 80) + 7), (top + 12) + 9, 0, 2);
-                    friendResource.seb[0x12].DrawFrame(g, (float)(left + 0x62), (float)((top + 11) + 9), friendResource.img, 0, -1);
+                    DrawNumImage(g, RESFRIEND_SEB_NUM_TICKET, playBonus, ((left + 80) + 7), (top + 12) + 9, 0, 2);
+                    friendResource.seb[RESFRIEND_SEB_GET].DrawFrame(g, (float)(left + 0x62), (float)((top + 11) + 9), friendResource.img, 0, -1);
                 }
-                if (this.frame_ >= 0x18)
+                if (this.frame_ >= PLAY_BONUS_END_FRAME)
                 {
                     g.SetColor(COLOR_WHITE);
                     int[] rect = this.DrawCommand(g, KairoText.LT("获取"), left + 0x43, top + 0x25, 2, this.select_ == 0, 10, this.select_ == 0);
@@ -1380,12 +1380,12 @@ namespace system.form
                     GameView.AddTouch(g, 3, rect[0], rect[1], rect[2], rect[3], 0x20001, TouchOption.Create().Margin(10, 20, 15, 15));
                 }
             }
-            else if (this.type_ == 15)
+            else if (this.type_ == TYPE_NEW_FRIEND_BONUS2)
             {
                 if (isJp)
                 {
                     g.SetRenderMode(1, 0x30, 0xcf);
-                    g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+                    g.SetColor(COLOR_BLACK);
                     int originX = g.GetOriginX();
                     int originY = g.GetOriginY();
                     g.SetOrigin(0, 0);
@@ -1396,7 +1396,7 @@ namespace system.form
                 string title = KairoText.LT("报告");
                 int flags = MyFormBase.WNDFLAG_BOX;
                 int[] rect = DrawWindow(g, 0xd6, 0x76, title, 6, 4, 7, flags);
-                friendResource.seb[5].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 6), friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_FOUNDATION].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 4), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 6), friendResource.img, 0, -1);
                 int startFrame = 0x1e;
                 int x = rect[MyFormBase.WNDRET_BOX_LEFT] + 0x2e;
                 int y = rect[MyFormBase.WNDRET_BOX_TOP] + 70;
@@ -1405,23 +1405,23 @@ namespace system.form
                 {
                     animFrame = this.frame_;
                 }
-                int maxFrame = friendResource.seb[7].GetMaxFrame();
-                friendResource.seb[7].DrawFrame(g, (float)x, (float)y, friendResource.img, animFrame % maxFrame, -1);
+                int maxFrame = friendResource.seb[RESFRIEND_SEB_JUMP_ASSIST01].GetMaxFrame();
+                friendResource.seb[RESFRIEND_SEB_JUMP_ASSIST01].DrawFrame(g, (float)x, (float)y, friendResource.img, animFrame % maxFrame, -1);
                 x = rect[MyFormBase.WNDRET_BOX_LEFT] + 14;
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 15;
-                friendResource.DrawSeb(g, (float)x, (float)y, 0x10);
-                DrawNumImage(g, 0x11, this.friendData_.PLAY_NEW_FRIEND_BONUS, (x + 0x15) + 7, y + 3, 0, 2);
-                friendResource.seb[0x12].DrawFrame(g, (float)(x + 0x27), (float)(y + 3), friendResource.img, 0, -1);
+                friendResource.DrawSeb(g, (float)x, (float)y, RESFRIEND_SEB_TICKET);
+                DrawNumImage(g, RESFRIEND_SEB_NUM_TICKET, this.friendData_.PLAY_NEW_FRIEND_BONUS, (x + 0x15) + 7, y + 3, 0, 2);
+                friendResource.seb[RESFRIEND_SEB_GET].DrawFrame(g, (float)(x + 0x27), (float)(y + 3), friendResource.img, 0, -1);
                 if ((this.frame_ >= startFrame) && (this.frame_ < (startFrame + 0x10)))
                 {
                     animFrame = (this.frame_ - startFrame) / 4;
-                    friendResource.seb[4].DrawFrame(g, (float)(x + 8), (float)(y + 8), friendResource.img, animFrame, -1);
+                    friendResource.seb[RESFRIEND_SEB_EFFECT00].DrawFrame(g, (float)(x + 8), (float)(y + 8), friendResource.img, animFrame, -1);
                     if (this.frame_ == startFrame)
                     {
                         apdat_.PlaySe(0x1a);
                     }
                 }
-                friendResource.seb[3].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x5e), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 13), friendResource.img, 0, -1);
+                friendResource.seb[RESFRIEND_SEB_EXCLAMATION_MARK00].DrawFrame(g, (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 0x5e), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 13), friendResource.img, 0, -1);
                 g.SetColor(COLOR_AQUA);
                 g.DrawString(LF("10,,+1"), KairoText.LT("好友奖励GET"), (float)(rect[MyFormBase.WNDRET_BOX_LEFT] + 120), (float)(rect[MyFormBase.WNDRET_BOX_TOP] + 0x13), 1);
                 y = rect[MyFormBase.WNDRET_BOX_TOP] + 0x29;
@@ -1435,7 +1435,7 @@ namespace system.form
                 dialog = StringUtil.Replace(dialog, SecureString.ToString(this.friend_.name_));
                 TextLayout.Draw(g, dialog, rect[MyFormBase.WNDRET_BOX_LEFT] + 0x58, y, 120f, 30f, COLOR_BLACK, 4, MyFormBase.Jp() ? 1 : 2);
                 g.ClearClip();
-                if (this.frame_ >= 0x32)
+                if (this.frame_ >= PLAY_BONUS2_END_FRAME)
                 {
                     apdat_.resCom_.seb[8].Draw(g, (float)(rect[MyFormBase.WNDRET_RIGHT] - 0x11), (float)(rect[MyFormBase.WNDRET_BOTTOM] - 14), apdat_.resCom_.img, -1);
                 }
@@ -1481,7 +1481,7 @@ namespace system.form
                     // On the friend list, touch values 0x20005 and 0x20006 are the two footer
                     // buttons. They are folded into select_ = 5, with select2_ = 0 or 1 naming
                     // which button, which matches how _draw tests select_ == 5 && select2_.
-                    if ((this.type_ == 2) && (value >= 5))
+                    if ((this.type_ == TYPE_FRIEND_LIST) && (value >= 5))
                     {
                         this.select2_ = value - 5;
                         this.select_ = 5;
@@ -1764,9 +1764,9 @@ namespace system.form
                 }
                 else
                 {
-                    g.SetColor(Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
+                    g.SetColor(COLOR_WHITE);
                     g.DrawString("-", (float)(x + 1), (float)(y + 1));
-                    g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
+                    g.SetColor(COLOR_BLACK);
                     g.DrawString("-", (float)x, (float)y);
                 }
                 x += digitWidth + padding;
@@ -1834,16 +1834,16 @@ namespace system.form
             g.SetRenderMode(0, 0xff, 0);
             g.SetColor(0x5c, 50, 0x68);
             g.DrawRect((float)left, (float)boxTop, (float)(width - 2), (float)(height - 2));
-            g.SetColor(Graphics.GetColorOfRGB(0xff, 0xff, 0xff));
+            g.SetColor(COLOR_WHITE);
             string s = KairoText.LT("<0>", SecureString.ToString(randomFriend.name_));
             g.DrawString(s, (float)center, (float)(boxTop + 4), 2);
             string text = KairoText.LT("游戏时间 <0>小时<1>分", (randomFriend.minute_.Get() / 60) + "\t" + (randomFriend.minute_.Get() % 60));
             g.DrawString(text, (float)center, (float)(boxTop + 20), 2);
             g.SetColor(Graphics.GetColorOfRGB(0x55, 50, 0x10));
             g.DrawStringBold(KairoText.LT("申请"), (float)center, (float)(boxTop + 0x25), Graphics.GetColorOfRGB(0xff, 0xf6, 0xde), 2);
-            resFriend_.seb[1].DrawFrame(g, (float)(left + 4), (float)(boxTop + 50), resFriend_.img, 2, -1);
-            resFriend_.seb[1].DrawFrame(g, (float)(left + 0x81), (float)(boxTop + 50), resFriend_.img, 1, -1);
-            resFriend_.seb[0].DrawFrame(g, (float)(left + 0x2a), (float)(boxTop - 11), resFriend_.img, 0, -1);
+            resFriend_.seb[RESFRIEND_SEB_STUDENT].DrawFrame(g, (float)(left + 4), (float)(boxTop + 50), resFriend_.img, 2, -1);
+            resFriend_.seb[RESFRIEND_SEB_STUDENT].DrawFrame(g, (float)(left + 0x81), (float)(boxTop + 50), resFriend_.img, 1, -1);
+            resFriend_.seb[RESFRIEND_SEB_TRIAL].DrawFrame(g, (float)(left + 0x2a), (float)(boxTop - 11), resFriend_.img, 0, -1);
             drawRandomFriend_result[0] = left;
             drawRandomFriend_result[1] = boxTop;
             drawRandomFriend_result[2] = width;
