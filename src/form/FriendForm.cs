@@ -385,17 +385,17 @@ namespace system.form
                         for (int i = 0; i < surechigaiList.Size(); i++)
                         {
                             Friend current = surechigaiList.ElementAt(i);
-                            bool chk = false;
+                            bool exists = false;
                             for (int j = 0; j < myFriend.friends_.Size(); j++)
                             {
                                 Friend other = myFriend.friends_.ElementAt(j);
                                 if (current.friendId_.Get().CompareTo(other.friendId_.Get()) == 0)
                                 {
-                                    chk = true;
+                                    exists = true;
                                     break;
                                 }
                             }
-                            if (!chk)
+                            if (!exists)
                             {
                                 myFriend.friends_.AddElement(current);
                             }

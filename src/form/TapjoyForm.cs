@@ -106,11 +106,11 @@ namespace system.form
 				if (type_ == TYPE_GET_TAP_JOY)
 				{
 					int h = 140;
-					int hH = 36;
+					int messageH = 36;
 					g.SetRenderMode(1, 192, 63);
 					int[] head = AppData.FillRect3(g, -3, (240 - h) / 2, view_.GetGameWidth() + 6, h, Graphics.GetColorOfRGB(115, 165, 195), AppData.COLOR_WHITE, Graphics.GetColorOfRGB(230, 100, 171));
 					g.SetRenderMode(0, 0xFF, 0);
-					int[] disp = AppData.FillRect(g, 0, head[1] + 96, view_.GetGameWidth(), hH, AppData.COLOR_WHITE);
+					int[] disp = AppData.FillRect(g, 0, head[1] + 96, view_.GetGameWidth(), messageH, AppData.COLOR_WHITE);
 					int bannerH = 59;
 					int bannerW = 160;
 					int[] bannerRect = AppData.DrawRect(g, head[0] + (head[2] - bannerW) / 2, head[1] + 30, bannerW - 1, bannerH - 1, Graphics.GetColorOfRGB(0xFF, 209, 25));
