@@ -23,7 +23,6 @@ namespace system.form
 		private int balance_;
 		internal static ResourceManager resBilling_;
 		private const int MAKET_ITEM_GET_END_FRAME = 25;
-		private const int MAKET_ITEM_GET_END_FRAME2 = 50;
 		private int frame_;
 
 		public TapjoyForm(int type) : base(FORMID_TAPJOY)
